@@ -1,0 +1,18 @@
+#region
+
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+
+#endregion
+
+namespace taltavo {
+    public partial class FrontTile : UserControl {
+        /// <summary>
+        /// Has no logic of its own; the tile's layout comes entirely from its XAML.
+        /// </summary>
+        public FrontTile() {
+            InitializeComponent();
+        }
+    }
+}
