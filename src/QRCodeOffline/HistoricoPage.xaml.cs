@@ -126,7 +126,7 @@ namespace QRCodeOffline {
                 (Application.Current as App).lastQR = qr;
 
                 // calculamos el resultado
-                (Application.Current as App).lastResult = qr.TextoFull.DecodeQRfromString();
+                (Application.Current as App).lastResult = qrUtils.DecodeQRfromString(qr.TextoFull);
 
                 // navegamos directamente a QRleidoPage
                 NavigationService.Navigate(new Uri("/QRleidoPage.xaml", UriKind.Relative));

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
@@ -13,10 +12,7 @@ using System.IO;
 using Microsoft.Phone.Tasks;
 using System.Device.Location;
 using System.Threading;
-using Microsoft.Phone.Info;
 using Microsoft.Xna.Framework.Media;
-using com.google.zxing.common.detector;
-using com.google.zxing.multi;
 using com.google.zxing.client.result;
 using taltavo;
 

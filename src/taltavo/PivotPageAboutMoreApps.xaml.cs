@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows.Navigation;
 using System.Windows;
-using Microsoft.Phone.Net.NetworkInformation;
 using Microsoft.Phone.Tasks;
 using Microsoft.Phone.Controls;
 using System.Threading;

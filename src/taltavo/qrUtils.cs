@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using com.google.zxing.qrcode;
 using com.google.zxing.common;
-using Silverlight_ZXing_Core;
 using com.google.zxing;
 using System.Windows.Media.Imaging;
 using System.Windows.Media;

@@ -1,0 +1,13 @@
+namespace QRCodeOffline
+{
+    public enum tipoWin
+    {
+        camara
+    }
+
+    public enum tipoWinLeido
+    {
+        leyendo,
+        copiando
+    }
+}
