@@ -54,7 +54,7 @@ namespace PhoneHost
             catch (Exception e)
             {
                 while (e.InnerException != null) e = e.InnerException;
-                output.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+                output.WriteLine("exception: " + e.GetType().Name + ": " + e.Message);
             }
         }
 
@@ -183,7 +183,7 @@ namespace PhoneHost
             if (e.Visibility != Visibility.Visible) return;
             if (!string.IsNullOrEmpty(e.Name))
             {
-                output.WriteLine(indent + e.Name + ": " + Describe(e));
+                output.WriteLine(indent + e.Name + ": " + Describe(e).Replace("\r", "").Replace("\n", "\\n"));
                 indent += "  ";
             }
             ItemsControl list = e as ItemsControl;
