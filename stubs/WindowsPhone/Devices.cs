@@ -151,7 +151,7 @@ namespace Microsoft.Xna.Framework.Media
 
         public Stream GetImage()
         {
-            return File.OpenRead(StandIn.PathIn("pictures", Name));
+            return new MemoryStream(File.ReadAllBytes(StandIn.PathIn("pictures", Name)));
         }
     }
 }

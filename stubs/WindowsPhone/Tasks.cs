@@ -145,7 +145,7 @@ namespace Microsoft.Phone.Tasks
                 PhotoResult r = new PhotoResult { TaskResult = file == null ? TaskResult.Cancel : TaskResult.OK };
                 if (file != null)
                 {
-                    r.ChosenPhoto = File.OpenRead(file);
+                    r.ChosenPhoto = new MemoryStream(File.ReadAllBytes(file));
                     r.OriginalFileName = Path.GetFullPath(file);
                 }
                 if (Completed != null) Completed(this, r);
