@@ -259,8 +259,6 @@ namespace System.Windows.Media
     public class CompositeTransform : Transform
     {
         public double Rotation { get; set; }
-        public double CenterX { get; set; }
-        public double CenterY { get; set; }
     }
 
     public class Brush : DependencyObject
@@ -290,7 +288,6 @@ namespace System.Windows.Media.Animation
     /// <summary>Nothing is drawn, so an animation only records that it runs.</summary>
     public class Storyboard : Timeline
     {
-        public bool AutoReverse { get; set; }
         public bool IsRunning { get; private set; }
         public List<Timeline> Children { get; private set; }
 
@@ -302,11 +299,6 @@ namespace System.Windows.Media.Animation
         public void Begin()
         {
             IsRunning = true;
-        }
-
-        public void Stop()
-        {
-            IsRunning = false;
         }
     }
 }

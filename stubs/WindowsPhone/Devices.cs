@@ -122,7 +122,7 @@ namespace System.Device.Location
 namespace Microsoft.Xna.Framework.Media
 {
     /// <summary>The Pictures library: the folder pictures/ under PHONE_HOME.</summary>
-    public class MediaLibrary : IDisposable
+    public class MediaLibrary
     {
         public Picture SavePicture(string name, Stream source)
         {
@@ -136,8 +136,6 @@ namespace Microsoft.Xna.Framework.Media
         {
             return new Picture(token);
         }
-
-        public void Dispose() { }
     }
 
     public class Picture

@@ -33,11 +33,6 @@ namespace System.IO.IsolatedStorage
             Directory.CreateDirectory(Full(dir));
         }
 
-        public bool FileExists(string path)
-        {
-            return File.Exists(Full(path));
-        }
-
         public void DeleteFile(string file)
         {
             File.Delete(Full(file));
@@ -52,11 +47,6 @@ namespace System.IO.IsolatedStorage
             return Directory.GetFiles(dir, Path.GetFileName(full)).Select(f => Path.GetFileName(f)).ToArray();
         }
 
-        public IsolatedStorageFileStream OpenFile(string path, FileMode mode)
-        {
-            return new IsolatedStorageFileStream(path, mode, this);
-        }
-
         public IsolatedStorageFileStream OpenFile(string path, FileMode mode, FileAccess access)
         {
             return new IsolatedStorageFileStream(path, mode, access, this);
@@ -67,9 +57,6 @@ namespace System.IO.IsolatedStorage
 
     public class IsolatedStorageFileStream : FileStream
     {
-        public IsolatedStorageFileStream(string path, FileMode mode, IsolatedStorageFile isf)
-            : base(IsolatedStorageFile.Full(path), mode) { }
-
         public IsolatedStorageFileStream(string path, FileMode mode, FileAccess access, IsolatedStorageFile isf)
             : base(IsolatedStorageFile.Full(path), mode, access) { }
     }
@@ -98,27 +85,12 @@ namespace System.IO.IsolatedStorage
             set { values[key] = value; }
         }
 
-        public bool Contains(string key)
-        {
-            return values.ContainsKey(key);
-        }
-
         public bool TryGetValue<T>(string key, out T value)
         {
             object v;
             bool found = values.TryGetValue(key, out v);
             value = found ? (T)v : default(T);
             return found;
-        }
-
-        public void Add(string key, object value)
-        {
-            values.Add(key, value);
-        }
-
-        public bool Remove(string key)
-        {
-            return values.Remove(key);
         }
 
         public void Save()

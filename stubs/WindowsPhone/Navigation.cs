@@ -43,19 +43,9 @@ namespace System.Windows.Navigation
             this.frame = frame;
         }
 
-        public bool CanGoBack
-        {
-            get { return frame.CanGoBack; }
-        }
-
         public bool Navigate(Uri source)
         {
             return frame.Navigate(source);
-        }
-
-        public void GoBack()
-        {
-            frame.GoBack();
         }
     }
 }
@@ -63,8 +53,6 @@ namespace System.Windows.Navigation
 namespace Microsoft.Phone.Controls
 {
     public enum PageOrientation { None = 0, Portrait = 1, Landscape = 2, PortraitUp = 5, PortraitDown = 9, LandscapeLeft = 18, LandscapeRight = 34 }
-
-    public enum SupportedPageOrientation { Portrait = 1, Landscape = 2, PortraitOrLandscape = 3 }
 
     public class OrientationChangedEventArgs : EventArgs
     {
@@ -82,7 +70,6 @@ namespace Microsoft.Phone.Controls
 
         public ApplicationBar ApplicationBar { get; set; }
         public PageOrientation Orientation { get; set; }
-        public SupportedPageOrientation SupportedOrientations { get; set; }
         public NavigationService NavigationService { get; internal set; }
         public NavigationContext NavigationContext { get; internal set; }
 
@@ -118,12 +105,6 @@ namespace Microsoft.Phone.Controls
             CancelEventArgs e = new CancelEventArgs();
             OnBackKeyPress(e);
             return e.Cancel;
-        }
-
-        internal void ChangeOrientation(PageOrientation o)
-        {
-            Orientation = o;
-            if (OrientationChanged != null) OrientationChanged(this, new OrientationChangedEventArgs(o));
         }
     }
 
@@ -229,24 +210,17 @@ namespace Microsoft.Phone.Controls
 
 namespace Microsoft.Phone.Shell
 {
-    public static class SystemTray
-    {
-        public static bool IsVisible { get; set; }
-    }
-
     public class ApplicationBar
     {
         public IList Buttons { get; private set; }
         public IList MenuItems { get; private set; }
         public bool IsVisible { get; set; }
-        public bool IsMenuEnabled { get; set; }
 
         public ApplicationBar()
         {
             Buttons = new ArrayList();
             MenuItems = new ArrayList();
             IsVisible = true;
-            IsMenuEnabled = true;
         }
     }
 

@@ -23,7 +23,6 @@ namespace Microsoft.Phone.Tasks
     public class PhotoResult : TaskEventArgs
     {
         public Stream ChosenPhoto { get; internal set; }
-        public string OriginalFileName { get; internal set; }
     }
 
     public class SaveContactResult : TaskEventArgs { }
@@ -48,7 +47,6 @@ namespace Microsoft.Phone.Tasks
         public string To { get; set; }
         public string Subject { get; set; }
         public string Body { get; set; }
-        public string Cc { get; set; }
     }
 
     public class SmsComposeTask : PhoneTask
@@ -112,7 +110,6 @@ namespace Microsoft.Phone.Tasks
 
     public class BingMapsDirectionsTask : PhoneTask
     {
-        public LabeledMapLocation Start { get; set; }
         public LabeledMapLocation End { get; set; }
     }
 
@@ -146,7 +143,6 @@ namespace Microsoft.Phone.Tasks
                 if (file != null)
                 {
                     r.ChosenPhoto = new MemoryStream(File.ReadAllBytes(file));
-                    r.OriginalFileName = Path.GetFullPath(file);
                 }
                 if (Completed != null) Completed(this, r);
                 frame.Resume();

@@ -15,7 +15,6 @@ namespace Microsoft.Phone.Shell
         public int? Count { get; set; }
         public string BackTitle { get; set; }
         public string BackContent { get; set; }
-        public Uri BackBackgroundImage { get; set; }
     }
 
     public class ShellTile

@@ -92,14 +92,8 @@ namespace System.Windows
     public class UIElement : DependencyObject
     {
         public Visibility Visibility { get; set; }
-        public double Opacity { get; set; }
 
         public event System.Windows.Input.KeyEventHandler KeyDown;
-
-        public UIElement()
-        {
-            Opacity = 1;
-        }
 
         public void Measure(Size availableSize) { }
 
