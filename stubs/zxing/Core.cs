@@ -30,14 +30,11 @@ namespace com.google.zxing
         public Result(string text, sbyte[] rawBytes, ResultPoint[] resultPoints, BarcodeFormat format)
         {
             Text = text;
-            RawBytes = rawBytes;
             ResultPoints = resultPoints;
             BarcodeFormat = format;
         }
 
         public string Text { get; private set; }
-
-        public sbyte[] RawBytes { get; private set; }
 
         public ResultPoint[] ResultPoints { get; private set; }
 

@@ -70,12 +70,9 @@ namespace com.google.zxing.client.result
             : base(ParsedResultType.PRODUCT)
         {
             ProductID = productID;
-            NormalizedProductID = normalizedProductID;
         }
 
         public string ProductID { get; private set; }
-
-        public string NormalizedProductID { get; private set; }
 
         public override string DisplayResult
         {
@@ -176,12 +173,9 @@ namespace com.google.zxing.client.result
             : base(ParsedResultType.TEXT)
         {
             Text = text;
-            Language = language;
         }
 
         public string Text { get; private set; }
-
-        public string Language { get; private set; }
 
         public override string DisplayResult
         {

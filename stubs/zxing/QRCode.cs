@@ -26,7 +26,7 @@ namespace com.google.zxing.qrcode
             {
                 points[i] = new ResultPoint(r.ResultPoints[i].X, r.ResultPoints[i].Y);
             }
-            return new Result(r.Text, r.RawBytes == null ? null : (sbyte[])(Array)r.RawBytes, points, BarcodeFormat.QR_CODE);
+            return new Result(r.Text, null, points, BarcodeFormat.QR_CODE);
         }
     }
 
