@@ -87,9 +87,7 @@ namespace QRCodeOffline
 
             // guardar imagen del elemento
             WriteableBitmap wb = new WriteableBitmap(this.imageQR, null);
-            // The picture name uses the short time, so two saves in the same minute produce the
-            // same name.
-            bool bResult = imageUtils.guardarWriteableBitmap("qrcode_" + DateTime.Now.ToShortTimeString(), wb);
+            bool bResult = imageUtils.guardarWriteableBitmap("qrcode_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff"), wb);
 
             if (bResult)
             {

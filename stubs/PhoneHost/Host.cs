@@ -103,6 +103,9 @@ namespace PhoneHost
                 case "photo":
                     StandIn.NextPhoto = rest == "cancel" ? null : Path.GetFullPath(rest);
                     break;
+                case "unpin":
+                    ShellTile.Unpin(rest);
+                    break;
                 case "wait":
                     Dispatcher.Main.Run(int.Parse(rest));
                     break;

@@ -40,15 +40,17 @@ namespace System.Windows.Threading
             Timers.Clear();
         }
 
-        /// <summary>Runs the queued work, and the work it queues, until the queue is empty.</summary>
+        /// <summary>Runs the queued work, and the work it queues, until the queue is empty; work that
+        /// keeps queueing itself (a page that reopens itself forever) stops after 1000 rounds.</summary>
         public void RunQueued()
         {
-            while (true)
+            for (int round = 0; ; round++)
             {
                 Action a;
                 lock (queue)
                 {
                     if (queue.Count == 0) return;
+                    if (round == 1000) throw new InvalidOperationException("queued work still queueing after 1000 rounds");
                     a = queue.Dequeue();
                 }
                 a();

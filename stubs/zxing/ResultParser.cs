@@ -39,7 +39,24 @@ namespace com.google.zxing.client.result
             }
             string text = theResult.Text;
             ZXing.BarcodeFormat format = (ZXing.BarcodeFormat)Enum.Parse(typeof(ZXing.BarcodeFormat), theResult.BarcodeFormat.ToString());
-            Z.ParsedResult z = Z.ResultParser.parseResult(new ZXing.Result(text, null, null, format));
+            Z.ParsedResult z;
+            try
+            {
+                z = Z.ResultParser.parseResult(new ZXing.Result(text, null, null, format));
+            }
+            catch (KeyNotFoundException)
+            {
+                // ZXing.Net's sms:/mms: parser fails on a query with only one of subject and body
+                if (!Regex.IsMatch(text, "^[sm]ms:", RegexOptions.IgnoreCase))
+                {
+                    throw;
+                }
+                Dictionary<string, string> query = parseNameValuePairs(text);
+                string subject, body;
+                query.TryGetValue("subject", out subject);
+                query.TryGetValue("body", out body);
+                return new SMSParsedResult(text, text.Substring(4, text.IndexOf('?') - 4), null, subject, body, null);
+            }
             if (z is Z.AddressBookParsedResult)
             {
                 Z.AddressBookParsedResult a = (Z.AddressBookParsedResult)z;

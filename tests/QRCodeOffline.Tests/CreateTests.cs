@@ -70,6 +70,8 @@ namespace QRCodeOffline.Tests
                 string picture = Directory.GetFiles(Path.Combine(phone.Home, "pictures")).Single();
                 Assert.EndsWith(".jpg", picture);
                 Assert.Equal("guardame", Phone.Decode(File.OpenRead(picture)));
+                phone.Run("back", "type txtText otra", "tap btnGenerarGenerico", "tap save");
+                Assert.Equal(2, Directory.GetFiles(Path.Combine(phone.Home, "pictures"), "qrcode_*.jpg").Length);
             }
         }
 
@@ -89,6 +91,11 @@ namespace QRCodeOffline.Tests
                 Assert.DoesNotContain("button: pin", pinned);
                 Assert.True(File.Exists(Path.Combine(phone.Home, "isostore", png.Replace(".png", ".jpg"))));
                 Assert.Equal("pin me", Phone.Decode(File.OpenRead(Path.Combine(folder, png))));
+                phone.Run("start /PivotCrear.xaml", "type txtText second", "tap btnGenerarGenerico", "tap pin");
+                Assert.Equal(2, Directory.GetFiles(folder).Length);
+                phone.Run("unpin /MainPage.xaml?id=" + png, "start /PivotCrear.xaml", "type txtText third", "tap btnGenerarGenerico", "tap pin");
+                Assert.Equal(2, Directory.GetFiles(folder).Length);
+                Assert.False(File.Exists(Path.Combine(folder, png)));
             }
         }
     }

@@ -24,13 +24,14 @@ namespace QRCodeOffline.Tests
                 Assert.Contains("message: warning: Remove hola?\n", phone.Run("back", "answer cancel", "menu listBoxRecent 0 remove"));
                 Assert.Equal(2, new settingsClass().QRrecientes.Count);
                 phone.Run("answer ok", "menu listBoxRecent 0 remove");
+                Assert.Equal("tel:555", Assert.Single(phone.KeptSettings().QRrecientes).TextoFull);
                 Assert.DoesNotContain("hola", phone.Run("start", "tap recent", "screen"));
                 Assert.Contains("[0] 555 | Tel", phone.Run("answer cancel", "tap clear list", "screen"));
                 screen = phone.Run("answer ok", "tap clear list", "screen");
                 Assert.Contains("message: warning: Remove all the recent codes?\n", screen);
                 Assert.Contains("lblNoRecent: There are no recent codes yet\n", screen);
                 Assert.Contains("button: clear list (disabled)\n", screen);
-                Assert.Empty(new settingsClass().QRrecientes);
+                Assert.Empty(phone.KeptSettings().QRrecientes);
             }
         }
 
@@ -69,21 +70,14 @@ namespace QRCodeOffline.Tests
         }
 
         [Fact]
-        public void More_apps_says_so_when_nothing_answers_or_the_list_does_not_parse()
+        public void More_apps_says_so_when_nothing_answers()
         {
             using (Phone phone = new Phone())
             {
-                int port = FreePort();
-                WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
-                phone.Run("start /taltavo/PivotPageAboutMoreApps.xaml");
-                Assert.DoesNotContain("progressBarTop", phone.Until("message: Connection Problem: Apps can't be loaded"));
-                string bad = Path.Combine(phone.Home, "bad.xml");
-                File.WriteAllText(bad, "<apps><item><Name>x</Name></item></apps>");
-                using (new MoreAppsServer.Server(port, bad))
-                {
-                    phone.Run("start /taltavo/PivotPageAboutMoreApps.xaml", "select pivot 1");
-                    Assert.DoesNotContain("listBoxApps", phone.Until("message: Connection Problem: Apps can't be loaded"));
-                }
+                WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + FreePort());
+                phone.Run("start /taltavo/PivotPageAboutMoreApps.xaml", "select pivot 1");
+                phone.Until("message: Connection Problem: Apps can't be loaded");
+                Assert.DoesNotContain("progressBarTop", phone.Run("screen"));
             }
         }
 

@@ -52,6 +52,13 @@ namespace QRCodeOffline.Tests
             return printed;
         }
 
+        /// <summary>The settings as a new run of the host on this PHONE_HOME reads them: loaded again from their file.</summary>
+        public settingsClass KeptSettings()
+        {
+            StandIn.Home = StandIn.Home == Home ? Path.Combine(Home, ".") : Home;
+            return new settingsClass();
+        }
+
         /// <summary>A PNG file with the QR code of the text, or a blank one for null.</summary>
         public string Picture(string name, string text)
         {

@@ -76,6 +76,7 @@ namespace QRCodeOffline.Tests
             string[][] kinds =
             {
                 new[] { "smsto:555:hola", "gridEsSMS", "btnEnviarSMS", "task: SmsComposeTask To=555 Body=hola", "btnGuardarTelefonoSMS", "task: SavePhoneNumberTask PhoneNumber=555" },
+                new[] { "sms:555123?body=hola", "gridEsSMS", "btnEnviarSMS", "task: SmsComposeTask To=555123 Body=hola" },
                 new[] { "tel:555", "gridEsTel", "btnLlamarTel", "task: PhoneCallTask PhoneNumber=555", "btnGuardarTel", "task: SavePhoneNumberTask PhoneNumber=555" },
                 new[] { "geo:40.5,-3.7", "gridEsGEO", "btnVerGEO", "task: BingMapsTask Center=40.5, -3.7 ZoomLevel=15", "btnNavegarAGEO", "task: BingMapsDirectionsTask End=Destination (40.5, -3.7) @ 40.5, -3.7" },
                 new[] { "mailto:ana@example.org", "gridEsEmail", "btnEnviarEmail", "task: EmailComposeTask To=ana@example.org", "btnGuardarEmail", "task: SaveContactTask PersonalEmail=ana@example.org" },
