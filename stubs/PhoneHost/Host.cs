@@ -1,5 +1,5 @@
 // Stand-in for the phone itself: starts the app as the phone does and turns typed commands into
-// taps and keys (see DESIGN.md, "The host"). The tests drive this class in-process.
+// taps and keys (see README.md, "Start the app"). The tests drive this class in-process.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -119,7 +119,6 @@ namespace System.Windows.Controls
     public class Panel : FrameworkElement
     {
         public UIElementCollection Children { get; private set; }
-        public Brush Background { get; set; }
 
         public Panel()
         {
@@ -145,8 +144,6 @@ namespace System.Windows.Controls
     public class Border : FrameworkElement
     {
         private UIElement child;
-
-        public Brush BorderBrush { get; set; }
 
         public UIElement Child
         {
@@ -193,17 +190,7 @@ namespace System.Windows.Controls
         }
     }
 
-    public class SelectionChangedEventArgs : RoutedEventArgs
-    {
-        public IList AddedItems { get; private set; }
-        public IList RemovedItems { get; private set; }
-
-        public SelectionChangedEventArgs(IList removedItems, IList addedItems)
-        {
-            RemovedItems = removedItems;
-            AddedItems = addedItems;
-        }
-    }
+    public class SelectionChangedEventArgs : RoutedEventArgs { }
 
     public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
 
@@ -219,10 +206,9 @@ namespace System.Windows.Controls
             set
             {
                 if (selectedIndex == value) return;
-                object old = SelectedItem;
                 selectedIndex = value;
                 if (SelectionChanged != null)
-                    SelectionChanged(this, new SelectionChangedEventArgs(new List<object> { old }, new List<object> { SelectedItem }));
+                    SelectionChanged(this, new SelectionChangedEventArgs());
             }
         }
 
@@ -251,7 +237,6 @@ namespace System.Windows.Media
     {
         public static Color Black { get { return Color.FromArgb(255, 0, 0, 0); } }
         public static Color White { get { return Color.FromArgb(255, 255, 255, 255); } }
-        public static Color Transparent { get { return Color.FromArgb(0, 255, 255, 255); } }
     }
 
     public class Transform : DependencyObject { }
@@ -261,19 +246,11 @@ namespace System.Windows.Media
         public double Rotation { get; set; }
     }
 
-    public class Brush : DependencyObject
-    {
-        public Transform RelativeTransform { get; set; }
-    }
+    public class Brush : DependencyObject { }
 
     public class SolidColorBrush : Brush
     {
-        public Color Color { get; set; }
-
-        public SolidColorBrush(Color color)
-        {
-            Color = color;
-        }
+        public SolidColorBrush(Color color) { }
     }
 
     public class ImageSource : DependencyObject { }
@@ -285,20 +262,9 @@ namespace System.Windows.Media.Animation
 
     public class DoubleAnimation : Timeline { }
 
-    /// <summary>Nothing is drawn, so an animation only records that it runs.</summary>
+    /// <summary>Nothing is drawn, so an animation does nothing.</summary>
     public class Storyboard : Timeline
     {
-        public bool IsRunning { get; private set; }
-        public List<Timeline> Children { get; private set; }
-
-        public Storyboard()
-        {
-            Children = new List<Timeline>();
-        }
-
-        public void Begin()
-        {
-            IsRunning = true;
-        }
+        public void Begin() { }
     }
 }

@@ -8,13 +8,7 @@ using Microsoft.Phone;
 
 namespace Microsoft.Devices
 {
-    public class CameraOperationCompletedEventArgs : EventArgs
-    {
-        public bool Succeeded
-        {
-            get { return true; }
-        }
-    }
+    public class CameraOperationCompletedEventArgs : EventArgs { }
 
     public static class CameraButtons
     {

@@ -106,19 +106,13 @@ namespace System.Windows.Media.Imaging
 
     public static class Extensions
     {
-        /// <summary>JPEG at the target size; transparent parts come out over white.</summary>
+        /// <summary>JPEG at the bitmap's own size, which every caller passes; transparent parts come out over white.</summary>
         public static void SaveJpeg(this WriteableBitmap bitmap, Stream targetStream, int targetWidth, int targetHeight, int orientation, int quality)
         {
-            WriteableBitmap wb = bitmap;
-            if (targetWidth != bitmap.PixelWidth || targetHeight != bitmap.PixelHeight)
+            byte[] rgb = new byte[bitmap.Pixels.Length * 3];
+            for (int i = 0; i < bitmap.Pixels.Length; i++)
             {
-                wb = new WriteableBitmap(targetWidth, targetHeight);
-                WriteableBitmap.Scale(bitmap, wb);
-            }
-            byte[] rgb = new byte[wb.Pixels.Length * 3];
-            for (int i = 0; i < wb.Pixels.Length; i++)
-            {
-                int p = wb.Pixels[i];
+                int p = bitmap.Pixels[i];
                 int a = (p >> 24) & 255;
                 for (int c = 0; c < 3; c++)
                 {

@@ -10,7 +10,7 @@ using Microsoft.Phone;
 
 namespace System.IO.IsolatedStorage
 {
-    public class IsolatedStorageFile : IDisposable
+    public class IsolatedStorageFile
     {
         public static IsolatedStorageFile GetUserStoreForApplication()
         {
@@ -51,8 +51,6 @@ namespace System.IO.IsolatedStorage
         {
             return new IsolatedStorageFileStream(path, mode, access, this);
         }
-
-        public void Dispose() { }
     }
 
     public class IsolatedStorageFileStream : FileStream

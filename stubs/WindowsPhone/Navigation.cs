@@ -10,19 +10,7 @@ using Microsoft.Phone.Shell;
 
 namespace System.Windows.Navigation
 {
-    public enum NavigationMode { New, Back }
-
-    public class NavigationEventArgs : EventArgs
-    {
-        public Uri Uri { get; private set; }
-        public object Content { get; private set; }
-        public NavigationMode NavigationMode { get; private set; }
-
-        public NavigationEventArgs(object content, Uri uri, NavigationMode mode)
-        {
-            Content = content; Uri = uri; NavigationMode = mode;
-        }
-    }
+    public class NavigationEventArgs : EventArgs { }
 
     public class NavigationContext
     {
@@ -140,8 +128,8 @@ namespace Microsoft.Phone.Controls
             Dispatcher.BeginInvoke(() =>
             {
                 PhoneApplicationPage page = backStack.Pop();
-                Leave(NavigationMode.Back);
-                Show(page, NavigationMode.Back);
+                Leave();
+                Show(page);
             });
         }
 
@@ -152,7 +140,7 @@ namespace Microsoft.Phone.Controls
             if (CanGoBack) GoBack();
             else
             {
-                Leave(NavigationMode.Back);
+                Leave();
                 Content = null;
                 StandIn.Report("closed");
             }
@@ -160,12 +148,12 @@ namespace Microsoft.Phone.Controls
 
         internal void Suspend()
         {
-            Leave(NavigationMode.New);
+            Leave();
         }
 
         internal void Resume()
         {
-            Show(CurrentPage, NavigationMode.Back);
+            Show(CurrentPage);
         }
 
         private void NavigateNow(Uri source)
@@ -187,22 +175,22 @@ namespace Microsoft.Phone.Controls
             page.NavigationContext = new NavigationContext(query);
             if (CurrentPage != null)
             {
-                Leave(NavigationMode.New);
+                Leave();
                 backStack.Push(CurrentPage);
             }
-            Show(page, NavigationMode.New);
+            Show(page);
         }
 
-        private void Leave(NavigationMode mode)
+        private void Leave()
         {
-            if (CurrentPage != null) CurrentPage.NavigatedFrom(new NavigationEventArgs(null, CurrentPage.Source, mode));
+            if (CurrentPage != null) CurrentPage.NavigatedFrom(new NavigationEventArgs());
         }
 
-        private void Show(PhoneApplicationPage page, NavigationMode mode)
+        private void Show(PhoneApplicationPage page)
         {
             Content = page;
             StandIn.Report("navigated: " + page.Source.OriginalString);
-            page.NavigatedTo(new NavigationEventArgs(page, page.Source, mode));
+            page.NavigatedTo(new NavigationEventArgs());
             page.RaiseLoaded();
         }
     }
@@ -247,11 +235,6 @@ namespace Microsoft.Phone.Shell
 
     public class ApplicationBarIconButton : ApplicationBarMenuItem
     {
-        public Uri IconUri { get; set; }
-
-        public ApplicationBarIconButton(Uri iconUri)
-        {
-            IconUri = iconUri;
-        }
+        public ApplicationBarIconButton(Uri iconUri) { }
     }
 }

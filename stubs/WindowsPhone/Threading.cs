@@ -18,19 +18,9 @@ namespace System.Windows.Threading
             get { return Ui; }
         }
 
-        public bool CheckAccess()
-        {
-            return true;
-        }
-
         public void BeginInvoke(Action a)
         {
             lock (queue) queue.Enqueue(a);
-        }
-
-        public void BeginInvoke(Delegate d, params object[] args)
-        {
-            BeginInvoke(() => d.DynamicInvoke(args));
         }
 
         /// <summary>A new run of the app starts with no queued work and no timers.</summary>

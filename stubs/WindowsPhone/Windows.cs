@@ -1,6 +1,5 @@
 // Stand-in for Silverlight for Windows Phone: the core of System.Windows that the app calls.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Controls;
@@ -14,8 +13,6 @@ namespace System.Windows
     public struct Thickness
     {
         public double Left, Top, Right, Bottom;
-
-        public Thickness(double uniform) : this(uniform, uniform, uniform, uniform) { }
 
         public Thickness(double left, double top, double right, double bottom)
         {
@@ -45,21 +42,14 @@ namespace System.Windows
 
     public class PropertyMetadata
     {
-        public object DefaultValue { get; private set; }
-
-        public PropertyMetadata(object defaultValue)
-        {
-            DefaultValue = defaultValue;
-        }
+        public PropertyMetadata(object defaultValue) { }
     }
 
     public class DependencyProperty
     {
-        internal PropertyMetadata Metadata;
-
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
         {
-            return new DependencyProperty { Metadata = typeMetadata };
+            return new DependencyProperty();
         }
     }
 
@@ -75,8 +65,8 @@ namespace System.Windows
         public object GetValue(DependencyProperty dp)
         {
             object v;
-            if (values.TryGetValue(dp, out v)) return v;
-            return dp.Metadata == null ? null : dp.Metadata.DefaultValue;
+            values.TryGetValue(dp, out v);
+            return v;
         }
 
         public void SetValue(DependencyProperty dp, object value)
@@ -116,9 +106,7 @@ namespace System.Windows
         public double Width { get; set; }
         public double Height { get; set; }
         public Thickness Margin { get; set; }
-        public object Tag { get; set; }
         public FrameworkElement Parent { get; internal set; }
-        public ResourceDictionary Resources { get; private set; }
 
         public event RoutedEventHandler Loaded;
 
@@ -126,7 +114,6 @@ namespace System.Windows
         {
             Width = double.NaN;
             Height = double.NaN;
-            Resources = new ResourceDictionary();
         }
 
         /// <summary>The phone's screen in portrait, where no size is set.</summary>
@@ -206,8 +193,6 @@ namespace System.Windows
         }
     }
 
-    public class ResourceDictionary : Dictionary<object, object> { }
-
     public class DataTemplate
     {
         internal System.Xml.Linq.XElement Content;
@@ -224,12 +209,10 @@ namespace System.Windows
         public static Application Current { get; private set; }
 
         public UIElement RootVisual { get; set; }
-        public ResourceDictionary Resources { get; private set; }
 
         public Application()
         {
             Current = this;
-            Resources = new ResourceDictionary();
         }
 
         public static void LoadComponent(object component, Uri resourceLocator)
@@ -260,15 +243,7 @@ namespace System.Windows
         }
     }
 
-    public class VisualStateGroup : DependencyObject
-    {
-        public IList States { get; private set; }
-
-        public VisualStateGroup()
-        {
-            States = new List<object>();
-        }
-    }
+    public class VisualStateGroup : DependencyObject { }
 
     public class VisualState : DependencyObject { }
 

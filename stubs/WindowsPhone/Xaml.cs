@@ -3,11 +3,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Windows.Media;
 using System.Xml.Linq;
 
 namespace System.Windows
@@ -93,8 +91,7 @@ namespace System.Windows
                     continue;
                 }
                 PropertyInfo p = t.GetProperty(n);
-                if (n == "Name") Name(o, a.Value, scope);
-                else if (p == null || !p.CanWrite) continue;
+                if (p == null || !p.CanWrite) continue;
                 else if (a.Value.StartsWith("{Binding"))
                 {
                     string path = a.Value.Substring(8).TrimEnd('}').Trim();
@@ -130,7 +127,6 @@ namespace System.Windows
                 }
                 else if (setter != null && values.Count == 1) setter.Invoke(null, new[] { o, values[0] });
             }
-            if (!el.HasElements && el.Value.Trim().Length > 0) AddContent(o, el.Value.Trim());
         }
 
         private static void Name(object o, string name, Dictionary<string, object> scope)
@@ -143,7 +139,7 @@ namespace System.Windows
         private static void AddContent(object o, object child)
         {
             if (child is FrameworkElement && o is FrameworkElement) ((FrameworkElement)child).Parent = (FrameworkElement)o;
-            foreach (string n in new[] { "Children", "Items", "States", "Content", "Child", "Text" })
+            foreach (string n in new[] { "Children", "Items", "Content", "Child" })
             {
                 PropertyInfo p = o.GetType().GetProperty(n);
                 if (p == null) continue;
@@ -158,17 +154,6 @@ namespace System.Windows
             try
             {
                 if (type == typeof(object) || type == typeof(string)) return text;
-                if (type == typeof(Thickness))
-                {
-                    double[] v = text.Split(',').Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
-                    return v.Length == 1 ? new Thickness(v[0]) : new Thickness(v[0], v[1], v[2], v[3]);
-                }
-                if (type == typeof(Brush))
-                {
-                    PropertyInfo c = typeof(Colors).GetProperty(text);
-                    return c == null ? null : new SolidColorBrush((Color)c.GetValue(null));
-                }
-                if (type == typeof(ImageSource)) return new System.Windows.Media.Imaging.BitmapImage(new Uri(text, UriKind.RelativeOrAbsolute));
                 return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(text);
             }
             catch (Exception)

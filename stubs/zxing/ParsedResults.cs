@@ -40,7 +40,6 @@ namespace com.google.zxing.client.result
             EmailAddress = emailAddress;
             Subject = subject;
             Body = body;
-            MailtoURI = mailtoURI;
         }
 
         public string EmailAddress { get; private set; }
@@ -48,8 +47,6 @@ namespace com.google.zxing.client.result
         public string Subject { get; private set; }
 
         public string Body { get; private set; }
-
-        public string MailtoURI { get; private set; }
 
         public override string DisplayResult
         {
