@@ -40,10 +40,7 @@ namespace System.Windows
         }
     }
 
-    public class PropertyMetadata
-    {
-        public PropertyMetadata(object defaultValue) { }
-    }
+    public class PropertyMetadata { }
 
     public class DependencyProperty
     {
