@@ -130,6 +130,9 @@ namespace QRCodeOffline {
 
                 // navegamos directamente a QRleidoPage
                 NavigationService.Navigate(new Uri("/QRleidoPage.xaml", UriKind.Relative));
+
+                // quitamos la seleccion, para poder abrir la misma QR al volver
+                listBoxRecent.SelectedIndex = -1;
             }
         }
 

@@ -111,10 +111,13 @@ namespace QRCodeOffline
 
                     MediaLibrary library = new MediaLibrary();
                     Picture picture = library.GetPictureFromToken(uris["FileId"]);
+                    System.IO.Stream imagen = picture.GetImage();
                     
                     // A null luminance source with false selects the stream path of
                     // DecodeQRfromStream.
-                    comboResult ret = qrUtils.DecodeQRfromStream(app.reader, picture.GetImage(), null, false);
+                    comboResult ret = qrUtils.DecodeQRfromStream(app.reader, imagen, null, false);
+                    imagen.Dispose();
+                    library.Dispose();
 
                     if (ret != null)
                     {

@@ -44,10 +44,10 @@ namespace QRCodeOffline
                 row = new sbyte[Width];
             }
 
-            for (int i = 0; i < Height; i++)
+            for (int i = 0; i < Width; i++)
             {
                 // Go to the right color row then select the value corresponding to the passing column. This is the value we are selecting.
-                row[i] = (sbyte)PreviewBufferY[i * Width + y];
+                row[i] = (sbyte)PreviewBufferY[y * Width + i];
             }
             return row;
         }

@@ -51,7 +51,8 @@ namespace taltavo {
                     // Any read or parse failure, including a missing Name, Description, Icon or
                     // Link element, ends in the catch and raises the error event with a null
                     // sender.
-                    XDocument xmlApps = XDocument.Load(e.Result);
+                    XDocument xmlApps;
+                    using (System.IO.Stream respuesta = e.Result) xmlApps = XDocument.Load(respuesta);
 
                     var apps =
                         from unaApp in xmlApps.Descendants("item")

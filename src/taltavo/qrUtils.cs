@@ -230,7 +230,8 @@ namespace taltavo
 
         private string FechaYhoraToString(DateTime fecha)
         {
-            // Produces yyyyMMddTHHmmss followed by Z, zero-padded, so hour 9 becomes "09".
+            // Produces yyyyMMddTHHmmss in UTC followed by Z, zero-padded, so hour 9 becomes "09".
+            fecha = fecha.ToUniversalTime();
             string txt = fecha.Date.Year.ToString("0000") + fecha.Date.Month.ToString("00") + fecha.Date.Day.ToString("00") + "T" + fecha.Hour.ToString("00") + fecha.Minute.ToString("00") + fecha.Second.ToString("00") + "Z";
 
             return txt;

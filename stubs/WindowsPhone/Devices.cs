@@ -116,7 +116,7 @@ namespace System.Device.Location
 namespace Microsoft.Xna.Framework.Media
 {
     /// <summary>The Pictures library: the folder pictures/ under PHONE_HOME.</summary>
-    public class MediaLibrary
+    public class MediaLibrary : IDisposable
     {
         public Picture SavePicture(string name, Stream source)
         {
@@ -130,6 +130,8 @@ namespace Microsoft.Xna.Framework.Media
         {
             return new Picture(token);
         }
+
+        public void Dispose() { }
     }
 
     public class Picture

@@ -96,7 +96,9 @@ namespace com.google.zxing.client.result
             if (z is Z.CalendarParsedResult)
             {
                 Z.CalendarParsedResult c = (Z.CalendarParsedResult)z;
-                return new CalendarParsedResult(c.Summary, c.Start, c.End, c.isStartAllDay(), c.Location, c.Description);
+                // ZXing.Net keeps a UTC time (one ending in Z) as written and marks it Local; the port showed it in local time.
+                Func<DateTime, DateTime> local = d => d.Kind == DateTimeKind.Local ? DateTime.SpecifyKind(d, DateTimeKind.Utc).ToLocalTime() : d;
+                return new CalendarParsedResult(c.Summary, local(c.Start), c.End == null ? c.End : local(c.End.Value), c.isStartAllDay(), c.Location, c.Description);
             }
             if (z is Z.ISBNParsedResult)
             {

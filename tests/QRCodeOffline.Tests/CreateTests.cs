@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using taltavo;
@@ -17,6 +18,16 @@ namespace QRCodeOffline.Tests
             phone.Run("back");
         }
 
+        /// <summary>Runs the action on a phone whose time zone is Madrid's (UTC+1 in December).</summary>
+        private static void InMadrid(Action action)
+        {
+            string tz = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Europe/Madrid");
+            TimeZoneInfo.ClearCachedData();
+            try { action(); }
+            finally { Environment.SetEnvironmentVariable("TZ", tz); TimeZoneInfo.ClearCachedData(); }
+        }
+
         [Fact]
         public void Each_kind_is_created_from_its_pivot_item()
         {
@@ -34,7 +45,7 @@ namespace QRCodeOffline.Tests
                 AssertCreated(phone, "mailto:ana@example.org", "EMAIL_ADDRESS");
                 phone.Run("select pivot 5", "type txtTituloEvento Fiesta", "type txtLugarEvento Casa",
                     "set datePickerEventoIni 2026-12-24", "set timePickerEventoIni 18:30", "set datePickerEventoFin 2026-12-25", "set timePickerEventoFin 01:00");
-                AssertCreated(phone, "BEGIN:VEVENT\nSUMMARY:Fiesta\nDTSTART:20261224T183000Z\nDTEND:20261225T010000Z\nLOCATION:Casa\nDESCRIPTION:\nEND:VEVENT", "CALENDAR");
+                InMadrid(() => AssertCreated(phone, "BEGIN:VEVENT\nSUMMARY:Fiesta\nDTSTART:20261224T173000Z\nDTEND:20261225T000000Z\nLOCATION:Casa\nDESCRIPTION:\nEND:VEVENT", "CALENDAR"));
                 Assert.DoesNotContain("timePickerEventoIni", phone.Run("tap cbTodoElDiaEvento", "screen"));
                 AssertCreated(phone, "BEGIN:VEVENT\nSUMMARY:Fiesta\nDTSTART;VALUE=DATE:20261224\nDTEND;VALUE=DATE:20261225\nLOCATION:Casa\nDESCRIPTION:\nEND:VEVENT", "CALENDAR");
                 phone.Run("select pivot 6", "type txtContactNombre Ana", "type txtContactTelf 555");

@@ -21,6 +21,7 @@ namespace QRCodeOffline.Tests
                 Assert.Contains("seconds ago\n", screen);
                 screen = phone.Run("select listBoxRecent 1", "screen");
                 Assert.Contains("gridEsTel: Grid", screen);
+                Assert.Contains("navigated: /QRleidoPage.xaml\n", phone.Run("back", "select listBoxRecent 1"));
                 Assert.Contains("message: warning: Remove hola?\n", phone.Run("back", "answer cancel", "menu listBoxRecent 0 remove"));
                 Assert.Equal(2, new settingsClass().QRrecientes.Count);
                 phone.Run("answer ok", "menu listBoxRecent 0 remove");
