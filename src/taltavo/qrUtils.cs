@@ -25,10 +25,6 @@ namespace taltavo
 
             sbyte[][] v = bm.Array;
 
-            // Black and White brushes.
-            Brush wBrush = new SolidColorBrush(Colors.White);
-            Brush bBrush = new SolidColorBrush(Colors.Black);
-
             WriteableBitmap rta = new WriteableBitmap(400, 400);
             // Only black cells are drawn, so the bitmap is filled white first.
             rta.FillRectangle(0, 0, rta.PixelWidth, rta.PixelHeight, Colors.White);
@@ -71,7 +67,7 @@ namespace taltavo
                     // Pixels are signed ints; the uint cast compares the full 32-bit value so
                     // high-alpha pixels do not come out negative. Above the threshold a pixel
                     // becomes 255, otherwise 0.
-                    if ((uint)wb.Pixels[i] > 4287137928u)
+                    if ((uint)wb.Pixels[i] > 0xFF888888u)
                     {
                         luminaceStr[i] = 255;
                     }
@@ -100,7 +96,7 @@ namespace taltavo
 
                 return new comboResult(r, pr);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 (Application.Current as QRCodeOffline.App).lastQR = null;
                 return null;
@@ -109,17 +105,15 @@ namespace taltavo
 
         public static comboResult DecodeQRfromString(string cadena)
         {
-            comboResult cr;
             try
             {               
                 // The Result has no raw bytes or result points, so only the text is parsed; it
                 // cannot be passed to code that reads ResultPoints.
                 com.google.zxing.Result r = new com.google.zxing.Result(cadena, null, null, BarcodeFormat.QR_CODE);
                 ParsedResult pr = ResultParser.parseResult(r);                
-                cr = new comboResult(r, pr);
-                return cr;
+                return new comboResult(r, pr);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }

@@ -248,11 +248,6 @@ namespace System.Windows.Media
 
     public class Brush : DependencyObject { }
 
-    public class SolidColorBrush : Brush
-    {
-        public SolidColorBrush(Color color) { }
-    }
-
     public class ImageSource : DependencyObject { }
 }
 
