@@ -205,11 +205,11 @@ namespace QRCodeOffline
                         config.GuardarEnHistorico(app.lastQR);
 
                         // guardar en app
-                        (Application.Current as App).lastResult = cr;
+                        app.lastResult = cr;
                     }
                     else
                     {
-                        (Application.Current as App).lastResult = null;
+                        app.lastResult = null;
                         // lastResult was set to null above, so the page falls back to "???".
                         MessageBox.Show(resourceManager.GetString("error_decodificar_qr"), "error", MessageBoxButton.OK);
                     }
