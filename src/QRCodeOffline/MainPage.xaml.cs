@@ -217,9 +217,7 @@ namespace QRCodeOffline
                 // The camera may have been released by pararCamara before this callback runs.
                 if (_photoCamera != null)
                 {
-                    var previewBufferSize = _photoCamera.PreviewResolution;
-
-                    var width = Convert.ToInt32(previewBufferSize.Width);
+                    var width = Convert.ToInt32(_photoCamera.PreviewResolution.Width);
                     var height = Convert.ToInt32(_photoCamera.PreviewResolution.Height);
 
                     // The buffer is sized to the preview resolution so GetPreviewBufferY can fill
