@@ -51,30 +51,30 @@ namespace com.google.zxing.client.result
         }
 
         /// <summary> Appends the value on a new line if it is not empty.</summary>
-        public static void  maybeAppend(System.String value_Renamed, System.Text.StringBuilder result)
+        public static void  maybeAppend(System.String value, System.Text.StringBuilder result)
         {
             // Null and empty values are skipped. A newline goes only between values, never before
             // the first, so "a" then "b" gives "a\nb".
-            if (value_Renamed != null && value_Renamed.Length > 0)
+            if (value != null && value.Length > 0)
             {
                 if (result.Length > 0)
                 {
                     result.Append('\n');
                 }
 
-                result.Append(value_Renamed);
+                result.Append(value);
             }
         }
 
         /// <summary> Appends each value that is not empty on a new line.</summary>
-        public static void  maybeAppend(System.String[] value_Renamed, System.Text.StringBuilder result)
+        public static void  maybeAppend(System.String[] value, System.Text.StringBuilder result)
         {
-            if (value_Renamed != null)
+            if (value != null)
             {
                 // Null or empty entries are skipped without leaving a blank line.
-                for (int i = 0; i < value_Renamed.Length; i++)
+                for (int i = 0; i < value.Length; i++)
                 {
-                    System.String value2 = value_Renamed[i];
+                    System.String value2 = value[i];
                     if (value2 != null && value2.Length > 0)
                     {
                         if (result.Length > 0)
