@@ -5,7 +5,7 @@ using com.google.zxing;
 namespace QRCodeOffline
 {
     /// <summary>
-    /// Used to take a photo from the photo camera and create a Silverlight_Zxing LuminanceSouce off it.
+    /// Used to take a photo from the photo camera and create a Silverlight_Zxing LuminanceSource off it.
     /// </summary>
     public class PhotoCameraLuminanceSource : LuminanceSource
     {
