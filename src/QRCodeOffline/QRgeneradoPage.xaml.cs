@@ -181,7 +181,7 @@ namespace QRCodeOffline
             ft.Measure(new Size(173, 173));
 
             // create the render target
-            WriteableBitmap renderTarget = new WriteableBitmap((UIElement)ft, null);
+            WriteableBitmap renderTarget = new WriteableBitmap(ft, null);
             // Invalidate forces the render, so the pixels are in the bitmap before it is encoded.
             renderTarget.Invalidate(); // renders it
 
