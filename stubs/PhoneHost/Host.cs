@@ -49,7 +49,7 @@ namespace PhoneHost
             try
             {
                 Command(w[0], rest);
-                Dispatcher.Main.RunQueued();
+                Dispatcher.Ui.RunQueued();
             }
             catch (Exception e)
             {
@@ -107,7 +107,7 @@ namespace PhoneHost
                     ShellTile.Unpin(rest);
                     break;
                 case "wait":
-                    Dispatcher.Main.Run(int.Parse(rest));
+                    Dispatcher.Ui.Run(int.Parse(rest));
                     break;
                 default:
                     throw new ArgumentException("unknown command " + verb);
@@ -117,7 +117,7 @@ namespace PhoneHost
         /// <summary>A new run of the app at the manifest's start page, or at the given page.</summary>
         private void Start(string uri)
         {
-            Dispatcher.Main.Clear();
+            Dispatcher.Ui.Clear();
             StandIn.Answers.Clear();
             if (uri.Length == 0)
             {

@@ -49,7 +49,7 @@ namespace Microsoft.Devices
 
         internal void RaiseInitialized()
         {
-            Dispatcher.Main.BeginInvoke(() =>
+            Dispatcher.Ui.BeginInvoke(() =>
             {
                 if (Initialized != null) Initialized(this, new CameraOperationCompletedEventArgs());
             });

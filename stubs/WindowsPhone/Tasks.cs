@@ -135,7 +135,7 @@ namespace Microsoft.Phone.Tasks
         {
             base.Show();
             string file = StandIn.NextPhoto;
-            Dispatcher.Main.BeginInvoke(() =>
+            Dispatcher.Ui.BeginInvoke(() =>
             {
                 PhoneApplicationFrame frame = (PhoneApplicationFrame)Application.Current.RootVisual;
                 frame.Suspend();

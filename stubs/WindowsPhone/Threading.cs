@@ -12,12 +12,6 @@ namespace System.Windows.Threading
         private readonly Queue<Action> queue = new Queue<Action>();
         internal readonly List<DispatcherTimer> Timers = new List<DispatcherTimer>();
 
-        /// <summary>The UI dispatcher, for the host.</summary>
-        public static Dispatcher Main
-        {
-            get { return Ui; }
-        }
-
         public void BeginInvoke(Action a)
         {
             lock (queue) queue.Enqueue(a);
